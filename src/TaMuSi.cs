@@ -217,7 +217,7 @@ public class BagItemVo : ITabItemWith1Key<int>
 
 	/// <summary>
 	/// Deep-copies UseTarget and Triggers so queued copies never share arrays with the config
-	/// table. UseTarget must not be null, but Triggers may be.
+	/// table. Either may be null.
 	/// </summary>
 	public BagItemVo Clone()
 	{
@@ -226,7 +226,6 @@ public class BagItemVo : ITabItemWith1Key<int>
 			ID = this.ID,
 			IconUrl = this.IconUrl,
 			IsUse = this.IsUse,
-			UseTarget = new string[this.UseTarget.Length],
 			IsShow = this.IsShow,
 			ShowUrl = this.ShowUrl,
 			IsCanCombine = this.IsCanCombine,
@@ -238,7 +237,11 @@ public class BagItemVo : ITabItemWith1Key<int>
 			Sound = this.Sound,
 			CustomPrefab = this.CustomPrefab
 		};
-		this.UseTarget.CopyTo(bagItemVo.UseTarget, 0);
+		if (this.UseTarget != null)
+		{
+			bagItemVo.UseTarget = new string[this.UseTarget.Length];
+			this.UseTarget.CopyTo(bagItemVo.UseTarget, 0);
+		}
 		if (this.Triggers != null)
 		{
 			bagItemVo.Triggers = new string[this.Triggers.Length];
@@ -347,13 +350,14 @@ public class AnswerPanelCtrl : SXUICtrlTemplate<AnswerPanel>
 	/// <summary>
 	/// Clamps m_page to [0, count-1] before updateTip indexes the list. With 3 answers, page 0
 	/// hides Pre, page 2 hides Next, and a single answer hides both. An empty list leaves the page
-	/// at 0, and updateTip would then index out of range.
+	/// at 0, and updateTip then shows no tip.
 	/// </summary>
 	private void updatePageBtn()
 	{
 		int count = this.m_Lists.Count;
 		if (count <= 1)
 		{
+			this.m_page = 0;
 			this.m_view.NextBtn.gameObject.SetActive(false);
 			this.m_view.PreBtn.gameObject.SetActive(false);
 			return;
@@ -378,6 +382,12 @@ public class AnswerPanelCtrl : SXUICtrlTemplate<AnswerPanel>
 
 	private void updateTip()
 	{
+		if (this.m_Lists.Count == 0)
+		{
+			this.m_view.TipImg.sprite = null;
+			this.m_view.TipText.text = string.Empty;
+			return;
+		}
 		AnswerVo answerVo = this.m_Lists[this.m_page];
 		this.m_view.TipImg.sprite = Resources.Load<Sprite>(answerVo.TipImg);
 		this.m_view.TipText.text = answerVo.GetLang(EXHelpUtils.SystemLanguage);
