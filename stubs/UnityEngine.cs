@@ -170,9 +170,13 @@ namespace UnityEngine
 			{
 				gameObject.AddComponent<Image>();
 			}
-			if (type == typeof(GameObject) || typeof(Transform).IsAssignableFrom(type))
+			if (type == typeof(GameObject))
 			{
-				return type == typeof(GameObject) ? gameObject : (Object)gameObject.transform;
+				return gameObject;
+			}
+			if (typeof(Transform).IsAssignableFrom(type))
+			{
+				return gameObject.transform;
 			}
 			return gameObject.AddComponent(type);
 		}

@@ -109,19 +109,24 @@ public abstract class GameTest
 		return GameTest.Find("BagPanel/ScrollView/content").transform.children.ToArray();
 	}
 
+	protected static string Icon(Transform slot)
+	{
+		return GameTest.Child(slot, "m_Image").GetComponent<Image>().sprite.name;
+	}
+
 	/// <summary>
 	/// The bag as it shows: each slot's icon, its count when shown, and "(hidden)" for a hidden slot.
 	/// </summary>
 	protected static string Bag()
 	{
-		return string.Join(" ", GameTest.Slots().Select(slot => GameTest.Child(slot, "m_Image").GetComponent<Image>().sprite.name
+		return string.Join(" ", GameTest.Slots().Select(slot => GameTest.Icon(slot)
 			+ (GameTest.Child(slot, "m_NumTxt").gameObject.activeSelf ? "x" + GameTest.Child(slot, "m_NumTxt").GetComponent<Text>().text : "")
 			+ (slot.gameObject.activeSelf ? "" : "(hidden)")));
 	}
 
 	protected static GameObject Slot(string icon)
 	{
-		return GameTest.Slots().First(slot => GameTest.Child(slot, "m_Image").GetComponent<Image>().sprite.name == icon).gameObject;
+		return GameTest.Slots().First(slot => GameTest.Icon(slot) == icon).gameObject;
 	}
 
 	protected static void Drag(string icon, string target)
