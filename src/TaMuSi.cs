@@ -122,6 +122,14 @@ public class BagItem : MonoBehaviour, IDrag
 		}
 	}
 
+	public BagItemVo Vo
+	{
+		get
+		{
+			return this.m_Vo;
+		}
+	}
+
 	public void Destroy()
 	{
 		UnityEngine.Object.Destroy(base.gameObject);
@@ -608,6 +616,7 @@ public class BagPanelCtrl : SXUICtrlTemplate<BagPanel>
 		if (bagItem.PileNum == 0)
 		{
 			bagItem.Destroy();
+			this.m_Items.Remove(bagItem.Vo.ID);
 		}
 	}
 

@@ -324,6 +324,10 @@ public class BagTests : GameTest
 		Assert.Equal("coin", GameTest.Bag());
 		GameTest.PickUp(1);
 		Assert.Equal("coin key", GameTest.Bag());
+		SXDragDriver.BeginDrag(GameTest.Slot("key"));
+		GameTest.Event(EXEvent.BagItemDrop, true);
+		GameTest.PickUp(1);
+		Assert.Equal("coin key", GameTest.Bag());
 	}
 }
 
