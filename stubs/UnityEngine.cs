@@ -343,11 +343,11 @@ namespace UnityEngine
 
 		public bool loop;
 
-		public bool isPlaying;
-
+		/// <summary>
+		/// There is no sound device here, so nothing is played.
+		/// </summary>
 		public void Play()
 		{
-			this.isPlaying = true;
 		}
 	}
 
