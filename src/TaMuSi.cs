@@ -327,8 +327,7 @@ public class AnswerPanelCtrl : SXUICtrlTemplate<AnswerPanel>
 	protected override void showed()
 	{
 		base.showed();
-		LevelVo curLevelVo = LevelManager.SP.CurLevelVo;
-		this.m_Lists = AnswerVoCfgMgr.SP.GetGroup(curLevelVo.AnswerID);
+		this.m_Lists = AnswerVoCfgMgr.SP.GetGroup(LevelManager.SP.CurLevelVo.AnswerID);
 		this.updatePageBtn();
 		this.updateTip();
 		this.m_view.Box.localScale = Vector3.zero;
@@ -488,9 +487,7 @@ public class BagPanelCtrl : SXUICtrlTemplate<BagPanel>
 	/// </summary>
 	private void onPickUpItem(string tag, object[] args)
 	{
-		int config = (int)args[0];
-		BagItemVo item = BagItemVoCfgMgr.SP.GetConfig(config).Clone();
-		this.m_queue.Enqueue(item);
+		this.m_queue.Enqueue(BagItemVoCfgMgr.SP.GetConfig((int)args[0]).Clone());
 		if (this.m_IsShowing)
 		{
 			return;
@@ -594,8 +591,7 @@ public class BagPanelCtrl : SXUICtrlTemplate<BagPanel>
 	/// </summary>
 	private void onBagItemDropBack(string tag, object[] args)
 	{
-		bool flag = (bool)args[0];
-		if (flag)
+		if ((bool)args[0])
 		{
 			this.deleteItem(this.m_DragItem);
 			return;
@@ -691,8 +687,7 @@ public class BagPanelCtrl : SXUICtrlTemplate<BagPanel>
 				this.m_Items.Remove(config.Items[num]);
 			}
 		}
-		BagItemVo item = BagItemVoCfgMgr.SP.GetConfig(config.ItemID).Clone();
-		this.m_queue.Enqueue(item);
+		this.m_queue.Enqueue(BagItemVoCfgMgr.SP.GetConfig(config.ItemID).Clone());
 	}
 }
 public class GameLosePanelCtrl : SXUICtrlTemplate<GameLosePanel>
@@ -785,8 +780,7 @@ public class GameLosePanelCtrl : SXUICtrlTemplate<GameLosePanel>
 				});
 				return;
 			}
-			LevelVo curLevelVo2 = LevelManager.SP.CurLevelVo;
-			EXUserDataManager.SP.ChangeLevelDataAnswer(curLevelVo2.ID);
+			EXUserDataManager.SP.ChangeLevelDataAnswer(curLevelVo.ID);
 			levelData.IsAnswer = true;
 			this.onShowAnswer();
 		}
@@ -875,8 +869,7 @@ public class GameUICtrl : SXUICtrlTemplate<GameUI>
 				});
 				return;
 			}
-			LevelVo curLevelVo2 = LevelManager.SP.CurLevelVo;
-			EXUserDataManager.SP.ChangeLevelDataAnswer(curLevelVo2.ID);
+			EXUserDataManager.SP.ChangeLevelDataAnswer(curLevelVo.ID);
 			levelData.IsAnswer = true;
 			this.onShowAnswer();
 		}
@@ -884,8 +877,7 @@ public class GameUICtrl : SXUICtrlTemplate<GameUI>
 
 	private void onGameTouchBan(string tag, params object[] args)
 	{
-		bool flag = (bool)args[0];
-		this.m_view.PreStageBtn.enabled = (this.m_view.NextStageBtn.enabled = flag);
+		this.m_view.PreStageBtn.enabled = (this.m_view.NextStageBtn.enabled = (bool)args[0]);
 	}
 
 	protected override void destoryed()
@@ -926,8 +918,7 @@ public class GameUICtrl : SXUICtrlTemplate<GameUI>
 	/// </summary>
 	private void onUpdateStageBtn(string tag, params object[] args)
 	{
-		int num = (int)args[0];
-		switch (num)
+		switch ((int)args[0])
 		{
 		case 0:
 			this.m_view.PreStageBtn.gameObject.SetActive(false);
@@ -954,8 +945,7 @@ public class GameUICtrl : SXUICtrlTemplate<GameUI>
 	/// </summary>
 	private void onUpdateTipBtn(string tag, params object[] args)
 	{
-		LevelVo curLevelVo = LevelManager.SP.CurLevelVo;
-		UserLevelData levelData = EXUserDataManager.SP.GetLevelData(curLevelVo.ID);
+		UserLevelData levelData = EXUserDataManager.SP.GetLevelData(LevelManager.SP.CurLevelVo.ID);
 		if (levelData == null)
 		{
 			return;
