@@ -141,17 +141,17 @@ public class BagItem : MonoBehaviour, IDrag
 	/// </summary>
 	public DragDataInfo StartDrag()
 	{
-		EXItemDragEntry exitemDragEntry = UnityEngine.Object.Instantiate<EXItemDragEntry>(UnityEngine.Resources.Load<EXItemDragEntry>(string.IsNullOrEmpty(this.m_Vo.CustomPrefab) ? BagItem.DragItemPrefabPath : this.m_Vo.CustomPrefab));
-		exitemDragEntry.BeginDrag(this.m_Vo);
-		exitemDragEntry.transform.SetParent(EXHelpUtils.ItemDragLayer, false);
-		EXItemDragTriggerBase component = exitemDragEntry.GetComponent<EXItemDragTriggerBase>();
-		if (component != null)
+		EXItemDragEntry dragEntry = UnityEngine.Object.Instantiate<EXItemDragEntry>(UnityEngine.Resources.Load<EXItemDragEntry>(string.IsNullOrEmpty(this.m_Vo.CustomPrefab) ? BagItem.DragItemPrefabPath : this.m_Vo.CustomPrefab));
+		dragEntry.BeginDrag(this.m_Vo);
+		dragEntry.transform.SetParent(EXHelpUtils.ItemDragLayer, false);
+		EXItemDragTriggerBase trigger = dragEntry.GetComponent<EXItemDragTriggerBase>();
+		if (trigger != null)
 		{
-			component.SetBagItemVo(this.m_Vo);
+			trigger.SetBagItemVo(this.m_Vo);
 		}
 		DragDataInfo dragDataInfo = new DragDataInfo
 		{
-			DragEntry = exitemDragEntry,
+			DragEntry = dragEntry,
 			Data = new EXItemDragDataObject
 			{
 				Vo = this.m_Vo
@@ -402,7 +402,7 @@ public class AnswerPanelCtrl : SXUICtrlTemplate<AnswerPanel>
 }
 public class BagItemPanelCtrl : SXUICtrlTemplate<BagItemPanel>
 {
-	private BagItemVo otherData
+	private BagItemVo itemVo
 	{
 		get
 		{
@@ -428,7 +428,7 @@ public class BagItemPanelCtrl : SXUICtrlTemplate<BagItemPanel>
 	{
 		base.showed();
 		SXAudioManager.SP.PlaySound(this.m_view.audioClip, false);
-		this.m_view.itemImg.sprite = EXAtlasManager.SP.GetSprite(this.otherData.IconUrl);
+		this.m_view.itemImg.sprite = EXAtlasManager.SP.GetSprite(this.itemVo.IconUrl);
 		this.m_view.box.localScale = Vector3.zero;
 		this.m_view.box.DOScale(Vector3.one, 0.3f).SetEase(Ease.OutBack).Play<Tweener>();
 		this.m_userData = null;
@@ -542,9 +542,9 @@ public class BagPanelCtrl : SXUICtrlTemplate<BagPanel>
 	/// </summary>
 	private void onDeleteItem(string tag, params object[] args)
 	{
-		int item = (int)args[0];
+		int itemID = (int)args[0];
 		BagItem bagItem;
-		if (this.m_Items.TryGetValue(item, out bagItem))
+		if (this.m_Items.TryGetValue(itemID, out bagItem))
 		{
 			// Clears the drag reference so a later drop-back does not touch a slot that may be
 			// destroyed here.
@@ -566,7 +566,7 @@ public class BagPanelCtrl : SXUICtrlTemplate<BagPanel>
 			if (bagItem.PileNum == 0)
 			{
 				bagItem.Destroy();
-				this.m_Items.Remove(item);
+				this.m_Items.Remove(itemID);
 			}
 		}
 	}
@@ -658,33 +658,33 @@ public class BagPanelCtrl : SXUICtrlTemplate<BagPanel>
 	private void combineItem(BagItemVo bagItemVo)
 	{
 		BagItemCombineVo config = BagItemCombineVoCfgMgr.SP.GetConfig(bagItemVo.CombineItemID);
-		int num = config.Items.Length;
+		int i = config.Items.Length;
 		// Walks the ingredient arrays from the end; Items and ItemNums are read with the same
 		// index, so ItemNums must be at least as long as Items. For example Items {3, 5} with
 		// ItemNums {1, 2} needs one of item 3 and two of item 5 in the bag.
-		while (--num >= 0)
+		while (--i >= 0)
 		{
 			BagItem bagItem;
-			if (!this.m_Items.TryGetValue(config.Items[num], out bagItem))
+			if (!this.m_Items.TryGetValue(config.Items[i], out bagItem))
 			{
 				return;
 			}
-			if (bagItem.PileNum < config.ItemNums[num])
+			if (bagItem.PileNum < config.ItemNums[i])
 			{
 				return;
 			}
 		}
 		// Second pass removes the counts. Any ingredient that drops to zero loses its bag slot,
 		// which lets a later pickup of that ID create a fresh BagItem.
-		num = config.Items.Length;
-		while (--num >= 0)
+		i = config.Items.Length;
+		while (--i >= 0)
 		{
-			BagItem bagItem2 = this.m_Items[config.Items[num]];
-			bagItem2.PileNum -= config.ItemNums[num];
-			if (bagItem2.PileNum == 0)
+			BagItem bagItem = this.m_Items[config.Items[i]];
+			bagItem.PileNum -= config.ItemNums[i];
+			if (bagItem.PileNum == 0)
 			{
-				bagItem2.Destroy();
-				this.m_Items.Remove(config.Items[num]);
+				bagItem.Destroy();
+				this.m_Items.Remove(config.Items[i]);
 			}
 		}
 		this.m_queue.Enqueue(BagItemVoCfgMgr.SP.GetConfig(config.ItemID).Clone());
@@ -962,15 +962,15 @@ public class GameUICtrl : SXUICtrlTemplate<GameUI>
 	/// </summary>
 	private void onVisbleStageBtnBox(string tag, params object[] args)
 	{
-		bool flag = (bool)args[0];
-		int num = (int)args[1];
-		if (flag)
+		bool visible = (bool)args[0];
+		int mask = (int)args[1];
+		if (visible)
 		{
-			this.m_VisbleTag &= ~num;
+			this.m_VisbleTag &= ~mask;
 		}
 		else
 		{
-			this.m_VisbleTag |= num;
+			this.m_VisbleTag |= mask;
 		}
 		this.m_view.StageBtnBox.SetActive(this.m_VisbleTag == 0);
 	}
