@@ -331,7 +331,7 @@ public class AnswerPanelCtrl : SXUICtrlTemplate<AnswerPanel>
 		this.updatePageBtn();
 		this.updateTip();
 		this.m_view.Box.localScale = Vector3.zero;
-		this.m_view.Box.DOScale(Vector3.one, 0.3f).SetEase(Ease.OutBack).Play<Tweener>();
+		this.m_view.Box.DOScale(Vector3.one, 0.3f).SetEase(Ease.OutBack).Play();
 	}
 
 	protected override void destoryed()
@@ -430,7 +430,7 @@ public class BagItemPanelCtrl : SXUICtrlTemplate<BagItemPanel>
 		SXAudioManager.SP.PlaySound(this.m_view.audioClip, false);
 		this.m_view.itemImg.sprite = EXAtlasManager.SP.GetSprite(this.itemVo.IconUrl);
 		this.m_view.box.localScale = Vector3.zero;
-		this.m_view.box.DOScale(Vector3.one, 0.3f).SetEase(Ease.OutBack).Play<Tweener>();
+		this.m_view.box.DOScale(Vector3.one, 0.3f).SetEase(Ease.OutBack).Play();
 		this.m_userData = null;
 	}
 
